@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class ClamBehaviour : MonoBehaviour {
+
+    public Animator animator;
+
+    public Transform pearlTransform;
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.gameObject.tag == "Pearl")
+        {
+            animator.SetTrigger("Has Pearl");
+            // Stopping the body and pinning it to the pearl slot keeps physics from carrying the
+            // pearl back out of the clam.
+            Rigidbody2D c = collision.GetComponent<Rigidbody2D>();
+
+            c.isKinematic = true;
+            c.velocity = new Vector2(0, 0);
+            c.angularVelocity = 0;
+
+            c.transform.position = pearlTransform.position;
+        }
+    }
+}

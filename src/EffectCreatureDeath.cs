@@ -1,0 +1,54 @@
+using UnityEngine;
+
+namespace SolveTec
+{
+    /// <summary>
+    /// Particle effect for creature death
+    /// </summary>
+    public class EffectCreatureDeath : Effect
+    {
+        public ParticleSystem clouds;
+
+        public ParticleSystem root;
+
+        /// <summary>
+        /// Only the pooled copy is configured and played; this instance serves as the template that
+        /// owns the pool.
+        /// </summary>
+        public void StartEffect(CreatureLife creature, Transform target)
+        {
+            GameObject effectGameObject = GetPool().GetPooledObject();
+
+            effectGameObject.transform.position = creature.cTransform.position;
+
+            //gameComponents
+            EffectCreatureDeath e = effectGameObject.GetComponent<EffectCreatureDeath>();
+
+            ParticleSystem.MainModule pm = e.clouds.main;
+
+
+            ParticleSystem.ShapeModule sm = e.clouds.shape;
+
+            ParticleSystem.ColorOverLifetimeModule cm = e.clouds.colorOverLifetime;
+
+            // More score points give more cloud particles; a creature with 0 points shows no
+            // clouds.
+            pm.maxParticles = creature.scorePoints;
+
+            sm.radius = creature.effectSize;
+
+            cm.color = creature.baseGradient;
+
+            // root color
+            ParticleSystem.ColorOverLifetimeModule cmz = e.root.colorOverLifetime;
+
+            cmz.color = creature.baseGradient;
+
+            // Modules are set before activation so the first emitted particles already use the
+            // creature's gradient.
+            effectGameObject.SetActive(true);
+
+            e.root.Play();
+        }
+    }
+}

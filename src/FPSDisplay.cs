@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour
+{
+    private float deltaTime = 0.0f;
+
+    void Update ()
+    {
+        // Exponential smoothing: each frame moves the average 10% toward the latest frame time.
+        deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+    }
+
+    void OnGUI ()
+    {
+        int w = Screen.width,
+            h = Screen.height;
+
+        GUIStyle style = new GUIStyle();
+
+        // Label height and font size are 2% of the screen height, so 1080 pixels gives 21.
+        Rect rect = new Rect(0, 0, w, h * 2 / 100);
+        style.alignment = TextAnchor.UpperLeft;
+        style.fontSize = h * 2 / 100;
+        style.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        float msec = deltaTime * 1000.0f;
+        float fps = 1.0f / deltaTime;
+        string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+        GUI.Label(rect, text, style);
+    }
+}

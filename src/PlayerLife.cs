@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.Analytics;
+
+namespace SolveTec
+{
+    public class PlayerLife : CreatureLife
+    {
+        private Player player;
+
+        public delegate void PlayerLifeChanged(int newLife);
+        public static event PlayerLifeChanged OnPlayerLifeChanged;
+
+        public delegate void PlayerDeath(Player player);
+        public static event PlayerDeath OnPlayerDeath;
+
+        public override int Life
+        {
+            get { return this.life; }
+            set
+            {
+                // Values above MaxLife are dropped entirely, not clamped, so the change event
+                // doesn't fire.
+                if (value <= this.MaxLife)
+                {
+                    this.life = value;
+                    OnPlayerLifeChanged?.Invoke(life);
+                }
+            }
+        }
+
+        private void Start()
+        {
+            player = GetComponent<Player>();
+        }
+
+        public override void Destroyed(Attack attack)
+        {
+            creatureDeathEffect.StartEffect(this, transform);
+            // Game over is set before analytics and the death event so listeners see the final
+            // state.
+            GameManager.State = GameState.GameOver;
+
+
+            string myEvent = "PLAYER_DEATH";
+            var dic = new System.Collections.Generic.Dictionary<string, object>();
+            dic.Add("position", player.cTransform.position);
+            // Logs the attack's name when it has no owning creature.
+            dic.Add("attack", attack.creature == null ? attack.name : attack.creature.name);
+            dic.Add("levelKey", LevelManager.Instance.level.levelKey);
+            Analytics.CustomEvent(myEvent, dic);
+
+
+            if (OnPlayerDeath != null) OnPlayerDeath(player);
+
+            base.Destroyed(attack);
+        }
+
+    }
+
+}

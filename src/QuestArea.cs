@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace SolveTec {
+    public class QuestArea : Quest {
+        public QuestMultiArea multiAreaQuest;
+        public bool isVisited = false;
+
+        void OnTriggerEnter2D(Collider2D collision) {
+            // A lone area completes on any trigger entry; inside a group it completes only once
+            // every sibling area has been entered.
+            if (multiAreaQuest == null) {
+                IsCompleted = true;
+            } else {
+                isVisited = true;
+                IsCompleted = multiAreaQuest.CheckAreaQuests();
+            }
+        }
+    }
+}

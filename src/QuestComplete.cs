@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SolveTec
+{
+    public class QuestComplete : MonoBehaviour {
+
+        public ParticleSystem particleEffect;
+        public Image starFish;
+        public Text questName;
+        public GameObject container;
+        public float duration;
+
+        // Use this for initialization
+        void Start () {
+            // Subscribed with no matching unsubscribe, so a destroyed instance stays on the static
+            // event.
+            Quest.OnQuestCompleted += QuestCompleteEffect;
+        }
+
+        public void QuestCompleteEffect(Quest qb)
+        {
+            container.SetActive(true);
+            particleEffect.Play();
+            questName.text = qb.questName;
+            // A second completion inside the window starts another timer, and the first one hides
+            // the panel early.
+            Invoke("DeActivate", duration);
+        }
+
+        void DeActivate()
+        {
+            container.SetActive(false);
+        }
+    }
+}

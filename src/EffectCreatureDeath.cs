@@ -44,6 +44,9 @@ namespace SolveTec
 
             cmz.color = creature.baseGradient;
 
+            // The orbs fly to the target.
+            e.root.GetComponent<ParticleAttraction>().target = target;
+
             // Modules are set before activation so the first emitted particles already use the
             // creature's gradient.
             effectGameObject.SetActive(true);

@@ -37,8 +37,8 @@ namespace SolveTec
         }
 
         /// <summary>
-        /// Both a player death and a Dead state change can fire, so Init can run twice for one game
-        /// over.
+        /// Both a player death and a GameOver state change can fire, so Init can run twice for one
+        /// game over.
         /// </summary>
         public void InitGameover(Player player)
         {
@@ -47,8 +47,8 @@ namespace SolveTec
 
         public void InitGameover(GameState state)
         {
-            //make sure its the dead state
-            if (state == GameState.Dead)
+            //make sure its the game over state
+            if (state == GameState.GameOver)
             {
                 Init();
             }

@@ -11,6 +11,7 @@ namespace SolveTec
     public class Intro : MonoBehaviour
     {
         public InputController controller;
+        public TutorialMasterManager tutorial;
 
         public bool hasEnded = false;
         public bool isPaused = false;

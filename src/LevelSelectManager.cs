@@ -55,7 +55,7 @@ public class LevelSelectManager : MonoBehaviour
         Debug.Log(string.Format("Level {0} reached.", e.MapLevel.level.levelKey));
     }
 
-    private void OnSelectButtonClick()
+    public void OnSelectButtonClick()
     {
         Debug.Log(selectedLevelKey);
 
@@ -67,7 +67,7 @@ public class LevelSelectManager : MonoBehaviour
         else Debug.Log("Could not load MapLevel");
     }
 
-    private void OnBackButtonClick()
+    public void OnBackButtonClick()
     {
         SceneManager.LoadScene("Main Menu");
     }

@@ -1,0 +1,9 @@
+namespace SolveTec
+{
+    public enum CollectableType
+    {
+        Shell,
+        Pearl,
+        Coin
+    }
+}

@@ -1,0 +1,10 @@
+namespace SolveTec
+{
+    public enum CreatureBehaviour
+    {
+        Player,
+        Hostile,
+        Neutral,
+        Freindly
+    }
+}

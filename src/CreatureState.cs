@@ -1,0 +1,9 @@
+namespace SolveTec
+{
+    public enum CreatureState
+    {
+        Idle,
+        Seeking,
+        Fleeing
+    }
+}

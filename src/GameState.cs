@@ -1,0 +1,8 @@
+public enum GameState
+{
+    Start,
+    Active,
+    Paused,
+    GameOver,
+    LevelCompleted
+}

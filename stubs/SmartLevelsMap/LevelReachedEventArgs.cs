@@ -1,0 +1,15 @@
+// Stand-in for the SmartLevelsMap plug-in's event arguments.
+using System;
+
+namespace Assets.Plugins.SmartLevelsMap.Scripts
+{
+    public class LevelReachedEventArgs : EventArgs
+    {
+        public MapLevel MapLevel { get; private set; }
+
+        public LevelReachedEventArgs(MapLevel mapLevel)
+        {
+            MapLevel = mapLevel;
+        }
+    }
+}

@@ -283,8 +283,9 @@ namespace UnityEngine
             return Delegate.Combine(parts.ToArray());
         }
 
-        static void FillSerializedFields(Component c)
+        static void FillSerializedFields(object c, int depth = 0)
         {
+            if (depth > 5) return;
             foreach (var f in Fields(c.GetType()))
             {
                 if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized) continue;
@@ -294,7 +295,11 @@ namespace UnityEngine
                     || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)
                     || t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
                         && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null)
-                    f.SetValue(c, Activator.CreateInstance(t));
+                {
+                    var value = Activator.CreateInstance(t);
+                    f.SetValue(c, value);
+                    if (!(value is UnityEventBase) && !(value is IList)) FillSerializedFields(value, depth + 1);
+                }
             }
         }
 

@@ -147,6 +147,8 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = p;
             p?.children.Add(this);
+            // A child of a prefab asset is part of the asset.
+            if (p != null && p.gameObject.asset) EngineHost.MakePrefab(gameObject);
             if (worldPositionStays) { position = pos; rotation = rot; }
         }
 

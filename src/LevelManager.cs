@@ -146,7 +146,8 @@ namespace SolveTec
                 if (OnTimerTick != null)
                 {
                     CheckTime();
-                    OnTimerTick(Time.timeSinceLevelLoad);
+                    // A time-out hides the timer, whose handler leaves the event, so it is read again.
+                    OnTimerTick?.Invoke(Time.timeSinceLevelLoad);
                 }
 
                 yield return new WaitForSeconds(1);

@@ -136,7 +136,10 @@ namespace Example
             mine.explosionRadius = 6;
             mine.MaxLife = 3;
             mine.Life = 3;
-            mine.attack = go.AddComponent<AreaAttack>();
+            var blast = new GameObject("Blast");
+            blast.transform.SetParent(go.transform);
+            blast.SetActive(false);
+            mine.attack = blast.AddComponent<AreaAttack>();
             mine.attack.damage = 1;
             mine.attack.attackType = AttackType.Heavy;
             mine.attack.attackHitEffect = Particle("AttackHit");

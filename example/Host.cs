@@ -69,7 +69,7 @@ namespace Example
             var hud = new[] { "HeaderLabel", "TimeLabel", "ScoreLabel", "SizeLabel", "Status1", "Status2", "Status3", "ResultScore", "ResultTime", "AdaptionLabel", "StarLabel" }
                 .Select(n => (n, t: Text(n))).Where(p => p.t != null).Select(p => p.n + "=" + p.t);
             sb.AppendLine("hud: " + string.Join(", ", hud));
-            var hearts = UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name.StartsWith("Heart"));
+            var hearts = UnityEngine.Object.FindObjectOfType<LifeGUI>()?.hearts.Count(h => h.activeInHierarchy) ?? 0;
             var player = UnityEngine.Object.FindObjectOfType<Player>();
             if (player != null)
                 sb.AppendLine($"player: score {player.GetScore()}, life {player.playerLife.Life}/{player.playerLife.MaxLife} ({hearts} hearts shown), size level {player.GetSizeLevel()}, scale {player.transform.localScale.x:0.00}, at {player.transform.position}");

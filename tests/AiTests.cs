@@ -213,13 +213,6 @@ namespace Tests
         public void AnIdleFishOffCameraSleepsAtItsSpawnPointAndWakesWhenSeenOrInRange()
         {
             Load("Level 3");
-            var far = AI("Far Fish");
-            EngineHost.Run(0.5f);
-            Assert.False(far.gameObject.activeSelf);
-            Place(Player.gameObject, 45, 0);
-            EngineHost.Run(0.1f);
-            Assert.True(far.gameObject.activeSelf);
-
             var tuna = AI("Tuna");
             Place(tuna.gameObject, 8, 40);
             EngineHost.Run(0.5f);
@@ -229,9 +222,17 @@ namespace Tests
             Place(Player.gameObject, 8, 30);
             EngineHost.Run(0.1f);
             Assert.True(tuna.gameObject.activeSelf);
-            var at = tuna.transform.position;
+
+            var far = AI("Far Fish");
+            Assert.False(far.gameObject.activeSelf);
+            Place(Player.gameObject, 45, 0);
+            EngineHost.Run(0.1f);
+            Assert.True(far.gameObject.activeSelf);
+            var at = far.transform.position;
+            Place(Player.gameObject, 60, 0);
             EngineHost.Run(1);
-            Assert.NotEqual(at, tuna.transform.position);
+            Assert.True(far.gameObject.activeSelf);
+            Assert.NotEqual(at, far.transform.position);
         }
     }
 }

@@ -3,7 +3,6 @@ namespace SolveTec
     public enum CollectableType
     {
         Shell,
-        Pearl,
-        Coin
+        Pearl
     }
 }

@@ -14,9 +14,9 @@ namespace DG.Tweening.Plugins
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InSine, OutSine, OutQuad, OutFlash }
-    public enum ScrambleMode { None, All, Numerals }
-    public enum SpiralMode { Expand, ExpandThenContract }
+    public enum Ease { InSine, OutQuad, OutFlash }
+    public enum ScrambleMode { None, Numerals }
+    public enum SpiralMode { Expand }
 
     public abstract class Tween
     {
@@ -45,7 +45,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.InSine: return 1 - Mathf.Cos(p * Mathf.PI / 2);
-                case Ease.OutSine: return Mathf.Sin(p * Mathf.PI / 2);
                 case Ease.OutQuad: return 1 - (1 - p) * (1 - p);
                 default: return p;
             }

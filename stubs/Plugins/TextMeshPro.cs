@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro (TMPro): texts with a string, colour (and its alpha) and font size; nothing is drawn.
+// Stand-in for TextMeshPro (TMPro): texts with a string, colour and font size; nothing is drawn.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,7 +8,6 @@ namespace TMPro
     {
         public string text = "";
         public float fontSize = 36;
-        public float alpha { get => color.a; set => color = new Color(color.r, color.g, color.b, value); }
     }
 
     public class TextMeshProUGUI : TMP_Text { }

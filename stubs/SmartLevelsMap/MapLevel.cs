@@ -10,12 +10,10 @@ namespace Assets.Plugins.SmartLevelsMap.Scripts
         public Level level;
         public SpriteRenderer LevelIcon;
         public TextMeshPro NameLabel;
-        public int StarsCount;
         public bool IsLocked;
 
         public void UpdateState(LevelProgress progress, bool isLocked)
         {
-            StarsCount = progress.stars;
             IsLocked = isLocked;
             if (!isLocked) LevelsMap.OnLevelReached(this);
         }

@@ -100,8 +100,6 @@ namespace UnityEngine
             return messages[key] = found;
         }
 
-        internal static bool HasMessage(MonoBehaviour mb, string name) => FindMessage(mb.GetType(), name, null) != null;
-
         internal static void Send(MonoBehaviour mb, string name, params object[] args)
         {
             var m = FindMessage(mb.GetType(), name, args.Length == 0 ? null : args[0]?.GetType() ?? typeof(object));
@@ -151,10 +149,6 @@ namespace UnityEngine
                     break;
                 case Coroutine child:
                     co.ready = () => child.done;
-                    break;
-                case IEnumerator nested:
-                    var started = StartCoroutine(co.owner, nested);
-                    co.ready = () => started == null || started.done;
                     break;
                 default:
                     co.ready = () => frameCount > frame;

@@ -47,8 +47,6 @@ namespace UnityEngine
             Input.mouse = screenPoint;
         }
 
-        public static void SetTouches(params Vector2[] points) => Input.touchList = points.Select(p => new Touch { position = p }).ToArray();
-
         public static string PersistentDataPath { get => Application.dataPath; set => Application.dataPath = value; }
 
         public static IEnumerable<GameObject> SceneObjects => Engine.LiveGameObjects();

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
-        public int GetListenerCount() => listeners.Count;
-        public void RemoveAllListeners() => listeners.Clear();
         internal UnityEventBase Copy(Func<Delegate, Delegate> retarget)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
@@ -26,7 +24,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() { foreach (UnityAction l in listeners.ToList()) l(); }
     }
 
@@ -34,14 +31,13 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.RemoveAll(l => l.Equals(call));
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToList()) l(arg0); }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -73,16 +69,13 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok }
-
     /// <summary>Records each custom event instead of sending it.</summary>
     public static class Analytics
     {
         public static readonly List<(string name, IDictionary<string, object> data)> events = new List<(string, IDictionary<string, object>)>();
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData = null)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData = null)
         {
             events.Add((customEventName, eventData ?? new Dictionary<string, object>()));
-            return AnalyticsResult.Ok;
         }
     }
 }

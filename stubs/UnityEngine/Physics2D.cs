@@ -39,9 +39,8 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
-        internal Vector2 Center => transform.TransformPoint(offset);
+        internal Vector2 Center => transform.position;
         internal abstract bool OverlapsCircle(Vector2 c, float r);
         internal abstract bool Contains(Vector2 p);
         internal abstract float? Raycast(Vector2 origin, Vector2 dir, float distance);
@@ -142,14 +141,11 @@ namespace UnityEngine
     public class Collision2D
     {
         public ContactPoint2D[] contacts;
-        public Collider2D collider => contacts[0].collider;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
         public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -178,7 +174,7 @@ namespace UnityEngine
             foreach (var c in Colliders(layerMask))
             {
                 var t = c.Raycast(origin, d, distance);
-                if (t != null && (hit.collider == null || t < hit.distance)) hit = new RaycastHit2D { collider = c, distance = t.Value, point = origin + d * t.Value };
+                if (t != null && (hit.collider == null || t < hit.distance)) hit = new RaycastHit2D { collider = c, distance = t.Value };
             }
             return hit;
         }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
         public float aspect => (float)Screen.width / Screen.height;
@@ -68,11 +67,7 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer { }
 
-    public struct ParticleCollisionEvent
-    {
-        public Vector3 intersection;
-        public Component colliderComponent;
-    }
+    public struct ParticleCollisionEvent { }
 
     public class ParticleSystem : Component
     {
@@ -111,7 +106,6 @@ namespace UnityEngine
         public ShapeModule shape => new ShapeModule { system = this };
         public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule { system = this };
         public int particleCount => particles.Count;
-        public bool isPlaying => particles.Count > 0;
 
         /// <summary>Emits maxParticles particles within the shape's radius, here and in the child systems.</summary>
         public void Play(bool withChildren = true)
@@ -158,7 +152,7 @@ namespace UnityEngine
                     q.remainingLifetime -= dt;
                     if (q.remainingLifetime <= 0) continue;
                     var hit = solids.FirstOrDefault(c => c.transform.root != ps.transform.root && c.Contains(q.position));
-                    if (hit != null) ps.collisions.Add((hit.gameObject, new ParticleCollisionEvent { intersection = q.position, colliderComponent = hit }));
+                    if (hit != null) ps.collisions.Add((hit.gameObject, new ParticleCollisionEvent()));
                     else alive.Add(q);
                 }
                 ps.particles = alive;

@@ -17,8 +17,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => unscaledFrameDelta;
         public static float time => (float)timeD;
         public static float timeSinceLevelLoad => (float)timeSinceLevelLoadD;
-        public static float realtimeSinceStartup => (float)realtimeD;
-        public static int frameCount => Engine.frameCount;
 
         internal static void Advance(float dt)
         {
@@ -61,7 +59,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message)
         {
             EngineHost.Errors.Add(message?.ToString());
@@ -100,7 +97,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString());
@@ -185,10 +181,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
     }
 
@@ -202,7 +197,7 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft }
 
     public class GUIStyleState { public Color textColor; }
 

@@ -6,13 +6,13 @@ namespace SolveTec {
         public bool isVisited = false;
 
         void OnTriggerEnter2D(Collider2D collision) {
-            // A lone area completes on any trigger entry; inside a group it completes only once
-            // every sibling area has been entered.
+            // A lone area completes on any trigger entry; inside a group the group completes once
+            // every area in it has been entered.
             if (multiAreaQuest == null) {
                 IsCompleted = true;
             } else {
                 isVisited = true;
-                IsCompleted = multiAreaQuest.CheckAreaQuests();
+                multiAreaQuest.IsCompleted = multiAreaQuest.CheckAreaQuests();
             }
         }
     }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Example;
 using SolveTec;
 using UnityEngine;
 using Xunit;
@@ -17,28 +18,34 @@ namespace Tests
             Object.FindObjectsOfType<EffectEmoji>().Any(e => e.linkedObject == ai.emojiPosition && e.cgName == emoji);
 
         [Fact]
-        public void AFishFleesAHeavierPlayerAndTheSharkRoarsAndClosesIn()
+        public void AFishFleesAHeavierPlayerAndTheSharkSwumToWakesStaysAwakeRoarsAndBites()
         {
             Load("Level 2");
             var fish = AI("Small Fish 1");
             var player = Player;
             Place(player.gameObject, 8, 4);
-            EngineHost.Run(1);
+            EngineHost.Run(2);
             Assert.Equal(CreatureState.Fleeing, fish.GetState());
             Assert.True(ShowsEmoji(fish, "Shocked"));
             float near = Distance(fish, player);
             EngineHost.Run(2);
             Assert.True(Distance(fish, player) > near + 0.5f);
 
+            Load("Level 2");
+            player = Player;
             var shark = AI("Shark");
-            Place(player.gameObject, 46, 0);
-            EngineHost.Run(1);
-            Assert.Equal(CreatureState.Seeking, shark.GetState());
+            Host.Run("press 1100 360");
+            for (int i = 0; i < 1200 && !shark.cSkinnedMeshRenderer.isVisible; i++) EngineHost.Frame();
+            Assert.True(shark.gameObject.activeSelf);
+            EngineHost.Run(2.5f);
+            Assert.True(shark.gameObject.activeSelf);
+            for (int i = 0; i < 1200 && shark.GetState() != CreatureState.Seeking; i++) EngineHost.Frame();
             Assert.True(ShowsEmoji(shark, "Angry"));
             Assert.Equal("roar", SoundManager.Instance.sfxSource.oneShots.Last().name);
-            near = Distance(shark, player);
+            var toShark = Camera.main.WorldToScreenPoint(shark.transform.position);
+            Host.Run($"press {toShark.x:0} {toShark.y:0}");
             EngineHost.Run(1);
-            Assert.True(Distance(shark, player) < near - 0.5f);
+            Assert.Equal(2, player.playerLife.Life);
         }
 
         [Fact]
@@ -215,7 +222,7 @@ namespace Tests
             Load("Level 3");
             var tuna = AI("Tuna");
             Place(tuna.gameObject, 8, 40);
-            EngineHost.Run(0.5f);
+            EngineHost.Run(1.1f);
             Assert.False(tuna.gameObject.activeSelf);
             Assert.Equal(tuna.transform.position, tuna.spawnPoint.transform.position);
             Assert.Equal(40, tuna.transform.position.y, 0);
@@ -225,7 +232,7 @@ namespace Tests
 
             var far = AI("Far Fish");
             Assert.False(far.gameObject.activeSelf);
-            Place(Player.gameObject, 45, 0);
+            Place(Player.gameObject, 49, 0);
             EngineHost.Run(0.1f);
             Assert.True(far.gameObject.activeSelf);
             var at = far.transform.position;

@@ -37,6 +37,9 @@ namespace Tests
         {
             Load("Home");
             var level2 = Find<MapLevel>("Level 2");
+            Host.Click("Level 2");
+            Host.Click("SelectButton");
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Host.Click("Unlock Level 2");
             EngineHost.Run(0.2f);
             Assert.True(Find<TMPro.TMP_Text>("StarLabel").color.g < 0.8f);
@@ -53,6 +56,16 @@ namespace Tests
             Assert.Contains(Object.FindObjectsOfType<EffectParticle>(), e => e.name == "Unlock(Clone)");
             Assert.Equal("unlock", SoundManager.Instance.sfxSource.oneShots.Last().name);
             Assert.False(level2.IsLocked);
+
+            Load("Home");
+            level2 = Find<MapLevel>("Level 2");
+            Assert.False(level2.IsLocked);
+            Assert.Equal(("Level 2 icon", "Level 2"), (level2.LevelIcon.sprite.name, level2.NameLabel.text));
+            Assert.False(Host.Click("Unlock Level 2"));
+            Assert.Single(LocalRepository.Instance.GetAll<LevelProgress>(), p => p.levelKey == "Level 2");
+            Host.Click("Level 2");
+            Host.Click("SelectButton");
+            Assert.Equal("Level 2", SceneManager.GetActiveScene().name);
         }
     }
 
@@ -175,7 +188,15 @@ namespace Tests
 
             Load("Level 1");
             Assert.Equal(1, Time.timeScale);
-            Assert.Empty(Object.FindObjectOfType<TutorialMasterManager>().started);
+            tutorial = Object.FindObjectOfType<TutorialMasterManager>();
+            Assert.Empty(tutorial.started);
+            TouchTrigger();
+            TouchTrigger();
+            Assert.Equal((0, 0f), (tutorial.activeTutorialId, Time.timeScale));
+            Assert.True(Host.Click("TutorialNextButton"));
+            TouchTrigger();
+            Assert.False(tutorial.isPlaying || Find("TutorialNextButton").activeSelf);
+            Assert.Equal(1, Time.timeScale);
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace Tests
             Eat("Small Fish 1");
             Assert.Equal("1/2", Text("Status1"));
             Assert.Contains(Object.FindObjectsOfType<EffectLabel>(), l => l.label.text == "1 left" && l.label.color == Color.green);
-            EngineHost.Run(0.3f);
+            EngineHost.Run(1.1f);
             Assert.Equal(0.5f, Find<Image>("Star1").fillAmount, 3);
             Eat("Small Fish 2");
             Assert.True(LevelManager.Instance.quest1.IsCompleted);
@@ -69,17 +69,21 @@ namespace Tests
 
             Touch("Cave 1");
             Assert.False(LevelManager.Instance.quest3.IsCompleted);
+            Assert.NotEqual(Color.yellow, Yellow("Star3"));
             Touch("Cave 2");
-            Assert.True(Find<QuestArea>("Cave 2").IsCompleted);
-            Assert.True(Find<QuestMultiArea>("Visit both caves").CheckAreaQuests());
+            Assert.True(LevelManager.Instance.quest3.IsCompleted);
+            Assert.Equal("Visit both caves", Find<Text>("QuestName").text);
             Assert.Equal(Color.yellow, Yellow("Star1"));
             Assert.Equal(Color.yellow, Yellow("Star2"));
+            Assert.Equal(Color.yellow, Yellow("Star3"));
         }
 
         [Fact]
         public void AreaObjectToAreaAndEatingOnlyThePlayersKills()
         {
             Load("Level 3");
+            EngineHost.Frame();
+            Assert.False(LevelManager.Instance.quest1.IsCompleted);
             Touch("Find the wreck");
             Assert.True(LevelManager.Instance.quest1.IsCompleted);
 

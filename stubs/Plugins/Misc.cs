@@ -1,4 +1,4 @@
-// Stand-ins for small plug-ins: Anima2D (SpriteMeshInstance), Ferr2D (path and terrain), TutorialMaster (manager), NativeShare (share sheet) and MinMaxRange.
+// Stand-ins for small plug-ins: Anima2D (SpriteMeshInstance), Ferr2D (path and terrain), TutorialMaster (manager and its step button), NativeShare (share sheet) and MinMaxRange.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,17 +18,19 @@ namespace Anima2D
 
 namespace HardCodeLab.TutorialMaster
 {
-    /// <summary>Shows one tutorial at a time; records which one.</summary>
+    /// <summary>Shows one tutorial at a time, with its button that steps it on; records which one.</summary>
     public class TutorialMasterManager : MonoBehaviour
     {
         public int activeTutorialId = -1;
         public bool isPlaying;
+        public GameObject nextButton;
         public readonly List<int> started = new List<int>();
 
         public void Start(int tutorialId, bool restart)
         {
             activeTutorialId = tutorialId;
             isPlaying = true;
+            nextButton.SetActive(true);
             started.Add(tutorialId);
         }
 
@@ -36,6 +38,7 @@ namespace HardCodeLab.TutorialMaster
         {
             activeTutorialId = -1;
             isPlaying = false;
+            nextButton.SetActive(false);
         }
     }
 }

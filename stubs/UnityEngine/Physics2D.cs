@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics: bodies that move by force and velocity, circle, box and edge colliders, trigger and collision messages, overlap and raycast queries.
+// Stand-in for Unity's 2D physics: bodies that move by force and velocity, circle, box and edge colliders, trigger and collision messages (but between layers set apart), overlap and raycast queries.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -153,7 +153,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "Creature", "Object", "Obstacle" };
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "Creature", "Object", "Obstacle", "Spawn" };
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
         public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | 1 << i);
     }
@@ -161,6 +161,14 @@ namespace UnityEngine
     public static class Physics2D
     {
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        // The layer collision matrix of the project's settings: pairs of layers that never touch.
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignoredLayers.Add((layer1, layer2));
+            ignoredLayers.Add((layer2, layer1));
+        }
 
         static List<Collider2D> Colliders(int mask) => Engine.Live<Collider2D>().Where(c => c.enabled && (mask & 1 << c.gameObject.layer) != 0).ToList();
 
@@ -199,7 +207,7 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i], b = all[j];
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra == rb) continue;
+                    if (ra == null && rb == null || ra == rb || ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (Overlap(a, b)) now.Add((a, b));
                 }
             foreach (var pair in now.Where(p => !contacts.Contains(p)).ToList())

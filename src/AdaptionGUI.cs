@@ -14,8 +14,12 @@ namespace SolveTec
         {
             UpdateAdaption();
 
-            // Never unsubscribed, so each enable adds one more handler to the static event.
             PassiveRowGUI.OnPassiveAddButtonClicked += UpdateAdaption;
+        }
+
+        private void OnDisable()
+        {
+            PassiveRowGUI.OnPassiveAddButtonClicked -= UpdateAdaption;
         }
 
         public void UpdateAdaption()

@@ -39,17 +39,16 @@ namespace SolveTec
             {
                 case ShowResult.Finished:
                     Debug.Log("The ad was successfully shown.");
-                    // The callbacks are invoked without a null check, so a subscriber must be
-                    // attached before ShowRewardedAd runs.
-                    onFinished();
+                    // A callback that nobody set is skipped.
+                    onFinished?.Invoke();
                     break;
                 case ShowResult.Skipped:
                     Debug.Log("The ad was skipped before reaching the end.");
-                    onSkipped();
+                    onSkipped?.Invoke();
                     break;
                 case ShowResult.Failed:
                     Debug.LogError("The ad failed to be shown.");
-                    onFailed();
+                    onFailed?.Invoke();
                     break;
             }
         }

@@ -109,12 +109,15 @@ namespace SolveTec
                 sp.sr.color = new Color32(0, 0, 0, 0);
 
                 // These Set calls write to local copies of the bounds structs, so the renderer's
-                // bounds stay unchanged.
-                var extents = sp.sr.bounds.center;
-                extents.Set(this.cSkinnedMeshRenderer.bounds.center.x, this.cSkinnedMeshRenderer.bounds.center.y, this.cSkinnedMeshRenderer.bounds.center.z);
+                // bounds stay unchanged. The skinned mesh renderer is optional.
+                if (this.cSkinnedMeshRenderer != null)
+                {
+                    var extents = sp.sr.bounds.center;
+                    extents.Set(this.cSkinnedMeshRenderer.bounds.center.x, this.cSkinnedMeshRenderer.bounds.center.y, this.cSkinnedMeshRenderer.bounds.center.z);
 
-                var extents2 = sp.sr.bounds.extents;
-                extents2.Set(this.cSkinnedMeshRenderer.bounds.extents.x, this.cSkinnedMeshRenderer.bounds.extents.y, this.cSkinnedMeshRenderer.bounds.extents.z);
+                    var extents2 = sp.sr.bounds.extents;
+                    extents2.Set(this.cSkinnedMeshRenderer.bounds.extents.x, this.cSkinnedMeshRenderer.bounds.extents.y, this.cSkinnedMeshRenderer.bounds.extents.z);
+                }
 
                 this.spawnPoint = sp;
             }
@@ -233,8 +236,8 @@ namespace SolveTec
                 Transform target = targetsInRadius[i].transform;
                 Vector2 dirToTarget = (target.position - cTransform.position);
                 // Half the view angle on each side of facing, e.g. 90 degrees covers 45 degrees
-                // each way.
-                if (Vector2.Angle(cTransform.right, dirToTarget) < this.viewAngle / 2)
+                // each way; the creature's own collider is not a target.
+                if (target != cTransform && Vector2.Angle(cTransform.right, dirToTarget) < this.viewAngle / 2)
                 {
                     float dstToTarget = Vector2.Distance(cTransform.position, target.position);
                     // Only targets with no obstacle on the straight line between them count.

@@ -54,9 +54,9 @@ namespace SolveTec
 
         public static void LookAt(Creature creature, Vector3 target)
         {
-            // Takes the angle of target as a direction vector from the origin, not from the
-            // creature's position.
-            float angle = Mathf.Atan2(target.y, target.x) * Mathf.Rad2Deg;
+            // Takes the angle of the direction from the creature's position to the target.
+            Vector3 direction = target - creature.cTransform.position;
+            float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
             creature.cTransform.rotation = Quaternion.Euler(0, 0, angle);
         }
 
@@ -128,9 +128,9 @@ namespace SolveTec
 
         public static Vector3 TargetPrediction(Transform transform, Vector2 velocity, float predictionTime)
         {
-            // Predicted offset is velocity * predictionTime * deltaTime, so it depends on the
-            // frame time; z is dropped.
-            return new Vector2(transform.position.x, transform.position.y) + velocity * predictionTime * Time.deltaTime;
+            // Predicted offset is velocity * predictionTime, with predictionTime in seconds; z is
+            // dropped.
+            return new Vector2(transform.position.x, transform.position.y) + velocity * predictionTime;
         }
 
 

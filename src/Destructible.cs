@@ -84,7 +84,7 @@ namespace SolveTec
         public virtual bool TakeDamage(Attack attack, bool ignoreArmor = false)
         {
             // if already damaged or is not damageable 
-            if (RecentlyDamaged == false && this.isDamageable && attack.attackType >= armorType || ignoreArmor)
+            if (RecentlyDamaged == false && this.isDamageable && (attack.attackType >= armorType || ignoreArmor))
             {
                 this.RecentlyDamaged = true;
                 // Goes through the Life property so overrides such as the player's cap run.

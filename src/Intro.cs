@@ -57,8 +57,8 @@ namespace SolveTec
 
         public void NextTutorial()
         {
-            // While isPaused is set, triggers do not advance the tutorial.
-            if (!isPaused)
+            // While isPaused is set, or once the tutorial has ended, triggers do not advance it.
+            if (!isPaused && !hasEnded)
             {
                 sequence++;
                 PlayNext();   
@@ -98,8 +98,8 @@ namespace SolveTec
         }
 
         /// <summary>
-        /// Clears the flag so later loads skip the tutorial, restores UI, time and input, and
-        /// resets sequence to 0.
+        /// Clears the flag so later loads skip the tutorial, restores UI, time and input, resets
+        /// sequence to 0 and marks the tutorial ended.
         /// </summary>
         public void EndTutorial()
         {
@@ -113,6 +113,7 @@ namespace SolveTec
             UnityEngine.Analytics.Analytics.CustomEvent("TUTORIAL_END");
             tutorial.Stop();
             sequence = 0;
+            hasEnded = true;
         }
     }
 }

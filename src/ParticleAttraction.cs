@@ -63,9 +63,12 @@ namespace SolveTec
             Player p = other.GetComponent<Player>();
             if (p)
             {
-                // Every particle hit on a Player adds one point, whatever the number of collision
-                // events.
-                p.AddScore(1);
+                // Every particle hit on a Player adds one point: one per collision event of the
+                // call.
+                for (int i = 0; i < safeLength; i++)
+                {
+                    p.AddScore(1);
+                }
             }
         }
 

@@ -194,7 +194,10 @@ namespace SolveTec
         {
             Debug.Log(GetLastPassiveStat());
             PlayerStats.RemovePassiveStat(GetLastPassiveStat());         
+            // The adaption that the add used is given back.
+            GameSettings.Instance.AdaptionsLeft++;
             UpdateRow();
+            OnPassiveAddButtonClicked?.Invoke();
         }
     }
 }

@@ -13,9 +13,12 @@ namespace SolveTec
 
         // Use this for initialization
         void Start () {
-            // Subscribed with no matching unsubscribe, so a destroyed instance stays on the static
-            // event.
+            // Removed in OnDestroy, so a destroyed instance leaves the static event.
             Quest.OnQuestCompleted += QuestCompleteEffect;
+        }
+
+        void OnDestroy () {
+            Quest.OnQuestCompleted -= QuestCompleteEffect;
         }
 
         public void QuestCompleteEffect(Quest qb)

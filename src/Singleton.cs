@@ -33,8 +33,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
             Debug.Log(gameObject.name + " is destroyed");
             Destroy(gameObject);
         } else {
-            // Uses the static field, which is still null when Awake runs before any Instance
-            // access.
+            // The first copy to wake becomes the instance, even before any Instance access.
+            _instance = this as T;
             DontDestroyOnLoad(_instance);
         }
     }

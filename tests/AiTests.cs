@@ -174,6 +174,7 @@ namespace Tests
             Place(shark.gameObject, -16, 6);
             EngineHost.Frame();
             Assert.Contains(player.transform, shark.GetVisibleTargets());
+            Assert.DoesNotContain(shark.transform, shark.GetVisibleTargets());
             Place(shark.gameObject, 20, 0);
             EngineHost.Frame();
             Assert.DoesNotContain(player.transform, shark.GetVisibleTargets());
@@ -214,6 +215,27 @@ namespace Tests
             Assert.Equal(CreatureState.Idle, whale.GetState());
             Assert.False(whale.animator.GetBool("Open"));
             Assert.False(seeking.suckingForce.activeSelf);
+        }
+
+        [Fact]
+        public void ACreatureWithoutASkinnedMeshGetsASpawnPointAndActionsAimFromWhereItIs()
+        {
+            Load("Level 1");
+            CreatureAI plain = null;
+            EngineHost.Build(() =>
+            {
+                plain = new GameObject("Plain Fish").AddComponent<CreatureAI>();
+                plain.gameObject.AddComponent<Rigidbody2D>();
+                plain.cSpriteMeshInstace = plain.gameObject.AddComponent<Anima2D.SpriteMeshInstance>();
+                plain.cSpriteMeshInstace.spriteMesh = new Anima2D.SpriteMesh();
+            });
+            Assert.True(plain.spawnPoint);
+
+            var fish = AI("Small Fish 1");
+            Place(fish.gameObject, 4, 4);
+            CreatureAction.LookAt(fish, new Vector3(4, 8));
+            Assert.Equal(90, fish.transform.eulerAngles.z, 3);
+            Assert.Equal(new Vector3(6, 4), CreatureAction.TargetPrediction(fish.transform, new Vector2(1, 0), 2));
         }
 
         [Fact]

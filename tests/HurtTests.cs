@@ -58,6 +58,7 @@ namespace Tests
             bite.attackType = AttackType.Light;
             EngineHost.Run(0.3f);
             Assert.True(Find<CreatureLife>("Small Fish 3").TakeDamage(bite, true));
+            Assert.False(Find<CreatureLife>("Small Fish 3").TakeDamage(bite, true));
 
             var life = Player.playerLife;
             life.Life = 5;

@@ -17,9 +17,11 @@ namespace Tests
         public void SelectingALevelLoadsItAndBackGoesToTheMenu()
         {
             Load("Main Menu");
+            var managers = Find("Managers");
             Host.Click("PlayButton");
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.True(Host.Click("Level 1"));
+            Assert.Same(managers, EngineHost.SceneObjects.Single(g => g.name == "Managers"));
             Assert.Equal("Level 1", Object.FindObjectOfType<LevelSelectManager>().selectedLevelKey);
             Host.Click("SelectButton");
             Assert.Equal("Level 1", SceneManager.GetActiveScene().name);
@@ -97,6 +99,7 @@ namespace Tests
             Load("Home");
             Host.Click("Life Remove");
             Assert.Equal(("- 150", ""), (Text("Life NextPrice"), Text("Life LastPrice")));
+            Assert.Equal("Adaption Left: 3", Text("AdaptionLabel"));
             Assert.Equal(0, LitPips("Life"));
             Assert.Equal(500, PlayerStats.GetAvailableGold());
         }
@@ -192,10 +195,8 @@ namespace Tests
             Assert.Empty(tutorial.started);
             TouchTrigger();
             TouchTrigger();
-            Assert.Equal((0, 0f), (tutorial.activeTutorialId, Time.timeScale));
-            Assert.True(Host.Click("TutorialNextButton"));
-            TouchTrigger();
-            Assert.False(tutorial.isPlaying || Find("TutorialNextButton").activeSelf);
+            Assert.Empty(tutorial.started);
+            Assert.False(Find("TutorialNextButton").activeSelf);
             Assert.Equal(1, Time.timeScale);
         }
 

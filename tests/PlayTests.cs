@@ -98,12 +98,15 @@ namespace Tests
             Assert.InRange(Time.timeSinceLevelLoad, 0, 0.1f);
 
             GameSettings.Instance.RetryLeft = 0;
-            Advertisement.ready = false;
             EngineHost.Frame();
             TimeOut();
+            Advertisement.result = ShowResult.Skipped;
+            Host.Click("RetryButton");
+            Assert.Equal((2, 0, GameState.GameOver), (Advertisement.shown, GameSettings.Instance.RetryLeft, GameManager.State));
+            Advertisement.ready = false;
             Host.Click("RetryButton");
             Assert.Equal(-1, GameSettings.Instance.RetryLeft);
-            Assert.Equal(1, Advertisement.shown);
+            Assert.Equal(2, Advertisement.shown);
             Assert.InRange(Time.timeSinceLevelLoad, 0, 0.1f);
         }
 

@@ -137,7 +137,7 @@ namespace UnityEngine
             return events.Count;
         }
 
-        /// <summary>Ages the particles; one inside a solid collider dies and tells the system's object which object it hit.</summary>
+        /// <summary>Ages the particles; one inside a solid collider dies, and each object hit in the step is told to the system's object once.</summary>
         internal static void UpdateAll(float dt)
         {
             var solids = Engine.Live<Collider2D>().Where(c => c.enabled && !c.isTrigger && !c.pendingDestroy).ToList();
@@ -156,8 +156,8 @@ namespace UnityEngine
                     else alive.Add(q);
                 }
                 ps.particles = alive;
-                foreach (var c in ps.collisions.ToList())
-                    if (!ps.destroyed && ps.gameObject.activeInHierarchy) ps.gameObject.SendMessage("OnParticleCollision", c.other);
+                foreach (var other in ps.collisions.Select(c => c.other).Distinct().ToList())
+                    if (!ps.destroyed && ps.gameObject.activeInHierarchy) ps.gameObject.SendMessage("OnParticleCollision", other);
             }
         }
     }

@@ -194,7 +194,7 @@ namespace SolveTec
         {
             Debug.Log(GetLastPassiveStat());
             PlayerStats.RemovePassiveStat(GetLastPassiveStat());         
-            // The adaption that the add used is given back.
+            // The adaption that the add used is given back, and the add's listeners show it.
             GameSettings.Instance.AdaptionsLeft++;
             UpdateRow();
             OnPassiveAddButtonClicked?.Invoke();

@@ -13,13 +13,13 @@ public class ClamBehaviour : MonoBehaviour {
             animator.SetTrigger("Has Pearl");
             // Stopping the body and pinning it to the pearl slot keeps physics from carrying the
             // pearl back out of the clam.
-            Rigidbody2D c = collision.GetComponent<Rigidbody2D>();
+            Rigidbody2D pearlBody = collision.GetComponent<Rigidbody2D>();
 
-            c.isKinematic = true;
-            c.velocity = new Vector2(0, 0);
-            c.angularVelocity = 0;
+            pearlBody.isKinematic = true;
+            pearlBody.velocity = new Vector2(0, 0);
+            pearlBody.angularVelocity = 0;
 
-            c.transform.position = pearlTransform.position;
+            pearlBody.transform.position = pearlTransform.position;
         }
     }
 }

@@ -112,11 +112,11 @@ namespace SolveTec
                 // bounds stay unchanged. The skinned mesh renderer is optional.
                 if (this.cSkinnedMeshRenderer != null)
                 {
-                    var extents = sp.sr.bounds.center;
-                    extents.Set(this.cSkinnedMeshRenderer.bounds.center.x, this.cSkinnedMeshRenderer.bounds.center.y, this.cSkinnedMeshRenderer.bounds.center.z);
+                    var center = sp.sr.bounds.center;
+                    center.Set(this.cSkinnedMeshRenderer.bounds.center.x, this.cSkinnedMeshRenderer.bounds.center.y, this.cSkinnedMeshRenderer.bounds.center.z);
 
-                    var extents2 = sp.sr.bounds.extents;
-                    extents2.Set(this.cSkinnedMeshRenderer.bounds.extents.x, this.cSkinnedMeshRenderer.bounds.extents.y, this.cSkinnedMeshRenderer.bounds.extents.z);
+                    var extents = sp.sr.bounds.extents;
+                    extents.Set(this.cSkinnedMeshRenderer.bounds.extents.x, this.cSkinnedMeshRenderer.bounds.extents.y, this.cSkinnedMeshRenderer.bounds.extents.z);
                 }
 
                 this.spawnPoint = sp;

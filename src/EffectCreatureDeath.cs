@@ -24,25 +24,25 @@ namespace SolveTec
             //gameComponents
             EffectCreatureDeath e = effectGameObject.GetComponent<EffectCreatureDeath>();
 
-            ParticleSystem.MainModule pm = e.clouds.main;
+            ParticleSystem.MainModule cloudsMain = e.clouds.main;
 
 
-            ParticleSystem.ShapeModule sm = e.clouds.shape;
+            ParticleSystem.ShapeModule cloudsShape = e.clouds.shape;
 
-            ParticleSystem.ColorOverLifetimeModule cm = e.clouds.colorOverLifetime;
+            ParticleSystem.ColorOverLifetimeModule cloudsColor = e.clouds.colorOverLifetime;
 
             // More score points give more cloud particles; a creature with 0 points shows no
             // clouds.
-            pm.maxParticles = creature.scorePoints;
+            cloudsMain.maxParticles = creature.scorePoints;
 
-            sm.radius = creature.effectSize;
+            cloudsShape.radius = creature.effectSize;
 
-            cm.color = creature.baseGradient;
+            cloudsColor.color = creature.baseGradient;
 
             // root color
-            ParticleSystem.ColorOverLifetimeModule cmz = e.root.colorOverLifetime;
+            ParticleSystem.ColorOverLifetimeModule rootColor = e.root.colorOverLifetime;
 
-            cmz.color = creature.baseGradient;
+            rootColor.color = creature.baseGradient;
 
             // The orbs fly to the target.
             e.root.GetComponent<ParticleAttraction>().target = target;

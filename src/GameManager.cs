@@ -49,7 +49,7 @@ public class GameManager : Singleton<GameManager>
 
     static void OnLevelCompleted()
     {
-        PausGame();
+        PauseGame();
     }
 
     static void OnGameOver()
@@ -59,7 +59,7 @@ public class GameManager : Singleton<GameManager>
 
     static void OnGamePaused()
     {
-        PausGame();
+        PauseGame();
     }
 
     static void OnGameActive()
@@ -72,7 +72,7 @@ public class GameManager : Singleton<GameManager>
         ContinueGame();
     }
 
-    static void PausGame()
+    static void PauseGame()
     {
         Time.timeScale = 0;
     }

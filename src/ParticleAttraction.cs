@@ -59,15 +59,15 @@ namespace SolveTec
 
         void OnParticleCollision(GameObject other)
         {
-            int safeLength = system.GetCollisionEvents(other, collisionEvents);
-            Player p = other.GetComponent<Player>();
-            if (p)
+            int numCollisionEvents = system.GetCollisionEvents(other, collisionEvents);
+            Player player = other.GetComponent<Player>();
+            if (player)
             {
                 // Every particle hit on a Player adds one point: one per collision event of the
                 // call.
-                for (int i = 0; i < safeLength; i++)
+                for (int i = 0; i < numCollisionEvents; i++)
                 {
-                    p.AddScore(1);
+                    player.AddScore(1);
                 }
             }
         }

@@ -41,13 +41,13 @@ namespace SolveTec
             GameManager.State = GameState.GameOver;
 
 
-            string myEvent = "PLAYER_DEATH";
-            var dic = new System.Collections.Generic.Dictionary<string, object>();
-            dic.Add("position", player.cTransform.position);
+            string eventName = "PLAYER_DEATH";
+            var parameters = new System.Collections.Generic.Dictionary<string, object>();
+            parameters.Add("position", player.cTransform.position);
             // Logs the attack's name when it has no owning creature.
-            dic.Add("attack", attack.creature == null ? attack.name : attack.creature.name);
-            dic.Add("levelKey", LevelManager.Instance.level.levelKey);
-            Analytics.CustomEvent(myEvent, dic);
+            parameters.Add("attack", attack.creature == null ? attack.name : attack.creature.name);
+            parameters.Add("levelKey", LevelManager.Instance.level.levelKey);
+            Analytics.CustomEvent(eventName, parameters);
 
 
             if (OnPlayerDeath != null) OnPlayerDeath(player);

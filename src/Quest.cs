@@ -6,8 +6,8 @@ namespace SolveTec {
     /// static events.
     /// </summary>
     public class Quest : MonoBehaviour {
-        public delegate void QuestComplete(Quest qb);
-        public delegate void QuestProgress(Quest qb);
+        public delegate void QuestComplete(Quest quest);
+        public delegate void QuestProgress(Quest quest);
         public static event QuestComplete OnQuestCompleted;
         public static event QuestProgress OnQuestProgressed;
 

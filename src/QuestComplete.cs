@@ -21,11 +21,11 @@ namespace SolveTec
             Quest.OnQuestCompleted -= QuestCompleteEffect;
         }
 
-        public void QuestCompleteEffect(Quest qb)
+        public void QuestCompleteEffect(Quest quest)
         {
             container.SetActive(true);
             particleEffect.Play();
-            questName.text = qb.questName;
+            questName.text = quest.questName;
             // A second completion inside the window starts another timer, and the first one hides
             // the panel early.
             Invoke("DeActivate", duration);

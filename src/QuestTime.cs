@@ -5,7 +5,7 @@ namespace SolveTec {
         /// <summary>
         /// Next whole second of level time at which Progress ticks.
         /// </summary>
-        private float interval = 1;
+        private float nextSecond = 1;
 
         void OnEnable() {
             Goal.OnGoalCompleted += CheckTime;
@@ -18,9 +18,9 @@ namespace SolveTec {
         void Update() {
             // Adds at most one second per frame, so after a long frame Progress lags behind the
             // real elapsed time.
-            if (Time.timeSinceLevelLoad >= interval) {
+            if (Time.timeSinceLevelLoad >= nextSecond) {
                 if (!IsCompleted) {
-                    interval += 1;
+                    nextSecond += 1;
                     Progress += 1;
                 }
             }

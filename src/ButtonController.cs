@@ -90,7 +90,7 @@ namespace SolveTec
             // Capture finishes at end of frame, so sharing waits for the file in a coroutine.
             StartCoroutine(delayedShare(destination, "I completed the level " + LevelManager.Instance.level.levelKey + " on Solvetec!"));
 
-            UnityEngine.Analytics.Analytics.CustomEvent("SHARE-" + LevelManager.Instance.level.levelKey);
+            Analytics.CustomEvent("SHARE-" + LevelManager.Instance.level.levelKey);
         }
 
         public void ShareScreenshotWithText(string text)

@@ -16,7 +16,7 @@ public class ClamBehaviour : MonoBehaviour {
             Rigidbody2D pearlBody = collision.GetComponent<Rigidbody2D>();
 
             pearlBody.isKinematic = true;
-            pearlBody.velocity = new Vector2(0, 0);
+            pearlBody.velocity = Vector2.zero;
             pearlBody.angularVelocity = 0;
 
             pearlBody.transform.position = pearlTransform.position;

@@ -1,4 +1,3 @@
-using SolveTec;
 using DG.Tweening;
 using UnityEngine;
 

@@ -19,7 +19,7 @@ namespace SolveTec
 
             // Placed at the origin of its pool parent, so it follows the transform that made the
             // pool.
-            effectGameObject.transform.localPosition = new Vector3(0, 0);
+            effectGameObject.transform.localPosition = Vector3.zero;
 
             effectGameObject.SetActive(true);
         }

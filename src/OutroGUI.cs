@@ -14,8 +14,8 @@ namespace SolveTec
             // Each value is read on every enable, so the panel shows current totals each time it
             // opens.
             totalTime.text = PlayerStats.GetTotalTime().FloatToFormattedTime();
-            totalPoints.text = $"{PlayerStats.GetAvailableGold().ToString()}";
-            totalStars.text = (PlayerStats.GetTotalStars()).ToString();
+            totalPoints.text = PlayerStats.GetAvailableGold().ToString();
+            totalStars.text = PlayerStats.GetTotalStars().ToString();
 
             Debug.Log("HIT");
         }

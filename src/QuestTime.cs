@@ -39,7 +39,7 @@ namespace SolveTec {
             if (untilComplete - Progress >= 0) {
                 return string.Format("{0} seconds left", untilComplete - Progress);
             } else {
-                return string.Format("Time expired");
+                return "Time expired";
             }
         }
     }

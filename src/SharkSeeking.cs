@@ -28,7 +28,7 @@ namespace SolveTec {
             base.StartBehavior();
 
             // The roar plays each time the chase starts.
-            SoundManager.PlayRandomSfx(new AudioClip[] { clip });
+            SoundManager.PlayRandomSfx(clip);
 
             timeLeft = duration;
         }

@@ -19,7 +19,7 @@ namespace SolveTec {
             base.StartBehavior();
 
             // The roar plays each time the chase starts.
-            SoundManager.PlayRandomSfx(new AudioClip[] { clip });
+            SoundManager.PlayRandomSfx(clip);
 
             // The animator is fetched on the first chase and reused afterwards.
             if (animator == null) {

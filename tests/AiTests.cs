@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Creature AI (job 4).</summary>
+    /// <summary>Creature AI.</summary>
     public class AiTests : GameTest
     {
         static CreatureAI AI(string name) => Find<CreatureAI>(name);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Eating, growing and orbs (job 3).</summary>
+    /// <summary>Eating, growing and orbs.</summary>
     public class EatingTests : GameTest
     {
         /// <summary>Puts the creature in front of the player's mouth.</summary>
@@ -135,7 +135,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Effects and pools (job 18).</summary>
+    /// <summary>Effects and pools.</summary>
     public class EffectTests : GameTest
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Getting hurt and dying (job 5).</summary>
+    /// <summary>Getting hurt and dying.</summary>
     public class HurtTests : GameTest
     {
         static int HeartsShown => Find("Hearts").GetComponent<LifeGUI>().hearts.Count(h => h.activeSelf);
@@ -70,7 +70,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Sea mines (job 9).</summary>
+    /// <summary>Sea mines.</summary>
     public class MineTests : GameTest
     {
         static MineLife Mine => Object.FindObjectOfType<MineLife>();
@@ -126,7 +126,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Obstacles, stones, drops and the clam (job 10).</summary>
+    /// <summary>Obstacles, stones, drops and the clam.</summary>
     public class ObstacleTests : GameTest
     {
         [Fact]

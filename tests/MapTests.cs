@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The level map and star unlock (job 11).</summary>
+    /// <summary>The level map and star unlock.</summary>
     public class MapTests : GameTest
     {
         [Fact]
@@ -71,7 +71,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Upgrades and adaptions (job 12).</summary>
+    /// <summary>Upgrades and adaptions.</summary>
     public class UpgradeTests : GameTest
     {
         static int LitPips(string type) => Find(type + " Pips").transform.Cast<Transform>().Count(p => p.GetComponent<Image>().color == Color.white);
@@ -153,7 +153,7 @@ namespace Tests
         }
     }
 
-    /// <summary>The tutorial (job 16) and the terrain (job 17).</summary>
+    /// <summary>The tutorial and the terrain.</summary>
     public class TutorialTests : GameTest
     {
         static void TouchTrigger()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Steering, pause, retry, share and outro (jobs 2, 13, 14, 15).</summary>
+    /// <summary>Steering, pause, retry, share and outro.</summary>
     public class PlayTests : GameTest
     {
         [Fact]

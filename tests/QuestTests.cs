@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Quests (job 6).</summary>
+    /// <summary>Quests.</summary>
     public class QuestTests : GameTest
     {
         static void Eat(string creature)
@@ -151,7 +151,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Reaching the goal and records (job 7).</summary>
+    /// <summary>Reaching the goal and records.</summary>
     public class GoalTests : GameTest
     {
         [Fact]
@@ -231,7 +231,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Power-ups (job 8).</summary>
+    /// <summary>Power-ups.</summary>
     public class PowerupTests : GameTest
     {
         static void Touch(string name)
